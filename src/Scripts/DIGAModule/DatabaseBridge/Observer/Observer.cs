@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class Observer : MonoBehaviour
+{
+    public abstract void OnImpressions(ImpVal value, NotificationType notificationType);
+}
