@@ -22,6 +22,9 @@ public class DIGADisplay : MonoBehaviour
 		if(_digarenderer == null) {
 			_digarenderer = GetComponent<SpriteRenderer>();
 		}
+		if(networkSprite == null) {
+			networkSprite = _digarenderer.sprite;
+		}
 	}
 	public void Start() {
 		if(_digarenderer.sprite == null) {
