@@ -90,7 +90,8 @@ public class DIGATests {
 		ImSDK.impressions = 0;
 		Player.Run(14, 0.1f);
 		Assert.All(form.responses, response => Assert.Equal("Billboard In View", response["entry.120600013"]));
-		Assert.Contains(form.responses, response => response["entry.784542179"] == "1" && float.Parse(response["entry.807480550"]) >= 10);
+		Assert.Equal(new[] { "0", "1" }, form.responses.Select(response => response["entry.784542179"]));  // once per whole ten seconds
+		Assert.InRange(float.Parse(form.responses[1]["entry.807480550"]), 10, 10.2f);
 		Assert.Equal(form.responses.Count, ImSDK.impressions);
 	}
 
@@ -103,9 +104,8 @@ public class DIGATests {
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(log);
-		try { Player.Run(6, 0.1f); } finally { Console.SetOut(console); }
-		Assert.Contains("Data Posting Error : ", log.ToString());
-		Assert.True(log.ToString().Split("Trigger Impression Sending Request").Length > 3);
+		try { Player.Run(14, 0.1f); } finally { Console.SetOut(console); }
+		Assert.Equal(3, log.ToString().Split("Data Posting Error : ").Length);
 	}
 
 	static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();

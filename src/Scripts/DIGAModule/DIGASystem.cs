@@ -14,6 +14,7 @@ public class DIGASystem : Observer
 
 	[SerializeField]					//SerializeField for debug purpose
 	private string baseUrl = "https://docs.google.com/forms/d/e/FORM_ID/formResponse";
+	private Dictionary<string, int> reportedImpressions = new Dictionary<string, int>();	//impressions last reported per DIGA object
 
 
 	void Start()
@@ -98,7 +99,9 @@ public class DIGASystem : Observer
 	public override void OnImpressions(ImpVal value, NotificationType notificationType)
 	{
 		if(notificationType ==  NotificationType.IMPRESSIONS) {
-			if((int)(value.secondsofexposure % 10) == 0) {
+			int reported;
+			if(!reportedImpressions.TryGetValue(value.GetName(), out reported) || reported != value.impressions) {	//once per whole ten seconds of exposure
+				reportedImpressions[value.GetName()] = value.impressions;
 				Debug.Log(value.GetName() + "> Trigger Impression Sending Request");
 			    // Register impressions to AdSDK
 			    sdk.registerImpressionsToStartApp();
