@@ -127,8 +127,7 @@ public class DIGASystem : Observer
 
 
 
-        byte[] rawData = form.data;
-        WWW www = new WWW(baseUrl, rawData);
+        WWW www = new WWW(baseUrl, form.data);
         yield return www;
         if (string.IsNullOrEmpty(www.error))
         {

@@ -45,8 +45,7 @@ namespace Torlara.NativeCore {
 			if(Application.platform == RuntimePlatform.Android) {
 			AndroidJavaClass ImSDK = new AndroidJavaClass("com.torlara.nativecore.ImSDK");
 			if(ImSDK.CallStatic<bool>("isinit")) {
-				string ads = ImSDK.CallStatic<string>("getadsfromstartapp");
-				return ads;
+				return ImSDK.CallStatic<string>("getadsfromstartapp");
 			}
 			else {
 				return ("{\"adtitle\":\"none\",\"primaryurl\":\"none\"}");
